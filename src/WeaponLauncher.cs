@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WeaponLauncher : MonoBehaviour
+{
+	public bool ShowCrosshair = true;
+
+	public void Shoot ()
+	{
+		new GameObject ("Missile");
+	}
+}
