@@ -38,7 +38,7 @@ public class PauseMenu : MonoBehaviour
 			// A positive delay means the timer is armed. Once it crosses zero it stays at or below
 			// zero, so the ad shows once per arming.
 			if (delay > 0) {
-				delay -= Time.deltaTime;
+				delay -= Time.unscaledDeltaTime;
 				if (delay <= 0) {
 					Debug.Log ("Show me the ad");
 					SimpleAPI.ShowAd ();

@@ -101,8 +101,8 @@ public class ScreenManager : MonoBehaviour
 		OSC.SetActive (false);
 		Time.timeScale = 0f;
 		int op = PlayerPrefs.GetInt ("openlevel");
-		int cur = PlayerPrefs.GetInt ("openlevel");
-		// This unlocks the next level and makes it the current one.
+		int cur = PlayerPrefs.GetInt ("currentlevel");
+		// This unlocks the next level and makes the one after the current level current.
 		PlayerPrefs.SetInt ("openlevel", op + 1);
 		PlayerPrefs.SetInt ("currentlevel", cur + 1);
 		successAnim.GetComponentInParent<PauseMenu>().StartAdTimer();
@@ -120,6 +120,7 @@ public class ScreenManager : MonoBehaviour
 		if (m_Open == anim) {
 			return;
 		}
+		m_PreviouslySelected = EventSystem.current.currentSelectedGameObject;
 
 		anim.gameObject.SetActive (true);
 		// Making it the last sibling draws it above the other panels.
@@ -186,5 +187,6 @@ public class ScreenManager : MonoBehaviour
 	
 	void SetSelected (GameObject go)
 	{
+		EventSystem.current.SetSelectedGameObject (go);
 	}
 }
