@@ -114,7 +114,7 @@ namespace UnityEngine
 		{
 			try {
 				if (new System.Net.WebClient ().DownloadData (url) is [0x89, 0x50, 0x4E, 0x47, ..] or [0xFF, 0xD8, 0xFF, ..])
-					texture = new Texture2D ();
+					texture = new Texture2D { name = url };
 			} catch (Exception e) {
 				Debug.Log ("WWW " + url + ": " + e.Message);
 			}
