@@ -39,7 +39,8 @@ public class GameTests
 	public void FirstStartWritesDefaultsOnce ()
 	{
 		Game.Open ();
-		Assert.Equal ("sound=1 openlevel=1 currentlevel=1 sensitivity=0.5 swap=0 tilt=0", string.Join (" ", PlayerPrefs.data.Select (p => p.Key + "=" + p.Value)));
+		Run ("show");
+		Assert.EndsWith ("\nsound=1 openlevel=1 currentlevel=1 sensitivity=0.5 swap=0 tilt=0\n", output.ToString ());
 		Assert.Equal ("1", Get<Text> ("LevelText").text);
 		Game.Open ("openlevel=4", "sound=0");
 		Assert.Equal (2, PlayerPrefs.data.Count);
