@@ -105,7 +105,9 @@ public class ScreenManager : MonoBehaviour
 		// This unlocks the next level and makes the one after the current level current.
 		PlayerPrefs.SetInt ("openlevel", op + 1);
 		PlayerPrefs.SetInt ("currentlevel", cur + 1);
-		successAnim.GetComponentInParent<PauseMenu>().StartAdTimer();
+		if (successAnim) {
+			successAnim.GetComponentInParent<PauseMenu>().StartAdTimer();
+		}
 		OpenPanel (successAnim);
 	}
 

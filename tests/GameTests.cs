@@ -155,6 +155,10 @@ public class GameTests
 		Assert.Equal (2, PlayerPrefs.GetInt ("currentlevel"));
 		Assert.Same (Button ("CompletedMenu", 0), Selected);
 		Assert.Equal (2, Count ("ad shown"));
+		Game.Open ();
+		PlayerLoop.build += level => Find ("CompletedMenu").SetActive (false);
+		Run ("MainMenu OnPlay", "Canvas LevelCompleted");
+		Assert.Equal (2, PlayerPrefs.GetInt ("openlevel"));
 	}
 
 	[Fact]
